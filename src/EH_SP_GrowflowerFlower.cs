@@ -1,0 +1,66 @@
+using UnityEngine;
+
+public class EH_SP_GrowflowerFlower : SpriteHandler
+{
+    protected SpriteUnit mUnit;
+    protected SStamp_RewardSpecial mRewardSpecial;
+    public EH_SP_GrowflowerFlower()
+    { }
+    //======================================
+    [EventMethod(Event_Sprite_TriggerSparkle.TYPE)]
+    protected void TriggerSparkleEvent(Event_Sprite_TriggerSparkle _trigger)
+    {
+        mRewardSpecial = mUnit.mSpriteStamp as SStamp_RewardSpecial;
+        if (mRewardSpecial == null)
+        {
+            return;
+        }
+
+        mUnit.mAnimator.PlayAnimationFade(eAnimationState.dead);
+
+        EventInterface.BroadCastEvent(new Event_Game_GetSpecialScore() { mStampbase = mRewardSpecial });
+        PlayHitEffect();
+    }
+
+    protected void PlayHitEffect()
+    {
+        TriggerColliderStamp triggerStamp = mUnit.mRoot.FindScriptInChild<TriggerColliderStamp>();
+        MHGlobalData glp = ToolInterface.GetGlobleMoudleHandler<MHGlobalData>();
+        //创建碰撞特效
+        GameObject newObj = glp.mEftFactory.PlayEffectByConfig(mUnit.mSpriteStamp, triggerStamp.gameObject.transform.position, eEffectType.Unit_Hit);
+        ToolInterface.GetGlobleMoudleHandler<MHGlobalData>().PlayPartAudio(eSoundPart.TriggerSound, mUnit.mSpriteStamp);
+    }
+
+
+    //=====================================
+
+    //注册
+    public override void Register(SpriteBase _root)
+    {
+        base.Register(_root);
+        mUnit = _root as SpriteUnit;
+
+    }
+
+    //创建结束
+    public override void CreateEnd()
+    {
+
+    }
+
+
+    //注销
+    public override void Destory()
+    {
+        mUnit = null;
+        mRewardSpecial = null;
+    }
+
+    //更新
+    public override void Update()
+    {
+
+    }
+
+
+}

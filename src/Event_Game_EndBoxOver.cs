@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[EventClass]
+public class Event_Game_EndBoxOver 
+{
+}

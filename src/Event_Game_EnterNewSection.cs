@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[EventClass]
+public class Event_Game_EnterNewSection 
+{
+	public SectionTray mNewSection;
+}

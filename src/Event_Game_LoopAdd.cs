@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[EventClass]
+public class Event_Game_LoopAdd 
+{
+	public int mNowLoop = 0;
+}

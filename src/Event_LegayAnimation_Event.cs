@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[EventClass]
+public class Event_LegayAnimation_Event
+{
+	
+	public eAnimationState mState;
+	public eAnimationEventType mEvent;
+	public string mStr;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[EventClass]
+public class Event_Op_KeyDown 
+{
+	public int mOP = 0;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[EventClass]
+public class Event_PreGame_SunBadge 
+{
+	public int mValue;
+	public int mAddValue;
+}

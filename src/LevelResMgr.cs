@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LevelResMgr  
+{
+		public LevelResMgr()
+		{
+				
+		}
+		
+		
+}

@@ -1,0 +1,6 @@
+public class PHElementContainer
+{
+    public int x;
+    public int y;
+    public ThreadBase mHandler;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ResStamp : MonoBehaviour
+{
+    public int mID = 0;
+}

@@ -1,0 +1,8 @@
+public class TaskBase : PHState
+{
+    public bool mIsUnique;
+	public TaskBase ()
+	{
+        
+	}
+}
