@@ -5,6 +5,9 @@ using UnityEngine;
 
 public class CloudMoveHandler
 {
+    public const int s_Stay = 2;        //云已遮住屏幕
+    public const int s_End = 3;         //过关画面停留
+    public const int s_WaitOut = 5;     //云散开
     protected GameObject mRoot;
     public int state { get { return mState; } }
 

@@ -45,7 +45,7 @@ public class EffectFactory
         SetEffectMapToDict(mCurrectLevelEftMap);
     }
 
-    public GameObject PlayEffectByConfig(SpriteStampBase _root, Vector3 _pos, eEffectType _type,bool _isParentIn)
+    public GameObject PlayEffectByConfig(SpriteStampBase _root, Vector3 _pos, eEffectType _type,bool _isParentIn = false)
     {
         GameObject tModel = _root.mConfigPrefabe;
         if (tModel == null)
@@ -103,7 +103,7 @@ public class EffectFactory
 
         return tNewEft;
     }
-    public GameObject GetEffect(eEffectType _type,Vector3 _pos)
+    public GameObject GetEffect(eEffectType _type,Vector3 _pos = default(Vector3))
     {
         GameObject tNewEft = GetEffectInstantiateObj(_type);
 

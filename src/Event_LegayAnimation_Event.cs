@@ -3,6 +3,7 @@ using UnityEngine;
 [EventClass]
 public class Event_LegayAnimation_Event
 {
+    public const string TYPE = "Event_LegayAnimation_Event";
 	
 	public eAnimationState mState;
 	public eAnimationEventType mEvent;

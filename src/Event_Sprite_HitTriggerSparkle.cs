@@ -3,5 +3,6 @@ using UnityEngine;
 [EventClass]
 public class Event_Sprite_HitTriggerSparkle
 {
+    public const string TYPE = "Event_Sprite_HitTriggerSparkle";
 	public SpritePlayer mHitPlayer;
 }

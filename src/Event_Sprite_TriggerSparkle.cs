@@ -4,4 +4,5 @@ using UnityEngine;
 [EventClass]
 public class Event_Sprite_TriggerSparkle 
 {
+    public const string TYPE = "Event_Sprite_TriggerSparkle";
 }

@@ -136,7 +136,7 @@ public class FlyItemSystem
 
     }
 
-    public void CreateSingleCrystal(int _score, Vector3 _orgPos, float _delayTime, bool _isNeedTanfrom, bool _isMainUI)
+    public void CreateSingleCrystal(int _score, Vector3 _orgPos, float _delayTime, bool _isNeedTanfrom, bool _isMainUI = false)
     {
         Vector3 tPos = _orgPos;
 
@@ -149,7 +149,7 @@ public class FlyItemSystem
         tItem.SetLogicData(eFlyItemType.Crystal, _score, 0, 0);
     }
 
-    public void CreateSingleSunBadge(int _score, Vector3 _orgPos, float _delayTime, bool _isNeedTanfrom, bool _isMainUI)
+    public void CreateSingleSunBadge(int _score, Vector3 _orgPos, float _delayTime, bool _isNeedTanfrom, bool _isMainUI = false)
     {
         Vector3 tPos = _orgPos;
 
@@ -161,7 +161,7 @@ public class FlyItemSystem
         UI_FlyItem tItem = this.AddFlyItemTo(eFlyItemType.SunBadge, _score, string.Empty, GetVectorPos(eFlyItemType.SunBadge, _isMainUI), _delayTime, tPos,false);
         tItem.SetLogicData(eFlyItemType.SunBadge, _score, 0, 0);
     }
-    public void CreateSingleAntique(int _level,int _scene,Vector3 _orgPos, float _delayTime, bool _isNeedTanfrom)
+    public void CreateSingleAntique(int _level,int _scene,Vector3 _orgPos, float _delayTime = 0f, bool _isNeedTanfrom = true)
     {
         Vector3 tPos = _orgPos;
 

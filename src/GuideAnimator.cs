@@ -93,7 +93,7 @@ public class GuideAnimator
         }
     }
 
-    public void StartToShow(int _state,System.Action _action)
+    public void StartToShow(int _state,System.Action _action = null)
     {
         mState = 0;
         this.mRoot.SetActive(true);

@@ -675,7 +675,7 @@ public class MHColliderValue : ModuleHandlerBase
             tmpRotationZ = 180;
         }
         Vector3 tEffectPos = _control.mFollowSprite.mRoot.transform.position + tmpDir * (_control.mFollowSprite.mCircleCollider.radius);
-        _pair.mPairEffect.PlayMidAtkOut(tEffectPos, tRotationZ: tmpRotationZ);
+        _pair.mPairEffect.PlayMidAtkOut(tEffectPos, tmpRotationZ);
     }
     int CheckHitMidAtkCompelete(Collider2D other, SpritePlayer _self, SpritePair _pair, ColliderParameter _pararmeter)
     {

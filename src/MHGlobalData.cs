@@ -95,6 +95,7 @@ public class MHGlobalData : ModuleHandlerBase
     //内购
     public void InitPurchase()
     {
+        NoxSDK.instance.mPurchaseSucceed = _type => EventInterface.BroadCastEvent(new Event_Purchase_BuySucceed() { mStoreCommodity = (eStoreCommodity)_type });
     }
 
 
@@ -265,7 +266,7 @@ public class MHGlobalData : ModuleHandlerBase
         mGameControlData.mSurpriseLevel = (int)GetSkillValue1(eSkillConfig.Surprise, 0);
     }
 
-    public float GetSkillValue1(eSkillConfig _skillconfig,float _defult)
+    public float GetSkillValue1(eSkillConfig _skillconfig,float _defult = 0)
     {
         SkillGroupTray mTry = mSkillSystemMgr.GetSkillGroupTray(_skillconfig);
         SkillSingleTray st = mTry.GetTheHighSkill();

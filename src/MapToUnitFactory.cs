@@ -368,7 +368,7 @@ public class MapToUnitFactory
 		bulletlife.mBulletStamp = _bullect;
 		_spriteunit.AddSpriteHandler(bulletlife,true);
 		//添加伤害
-		if(_bullect.mHarmType != eBulletHarm.NoHarm)
+		if(_bullect.mHarmType != BulletHarmType.NoHarm)
 		{
 			EH_Bullet_Atks bulletatks = new EH_Bullet_Atks();
 			bulletatks.mBulletStamp = _bullect;

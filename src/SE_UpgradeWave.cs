@@ -69,7 +69,7 @@ public class SE_UpgradeWave : SkillExecuterBase
 			{
 				continue;
 			}
-			if (tReward.mSubType == eBoxOrEngerge.UpValueCrystal)
+			if (tReward.mSubType == RewardCrystalSubType.Normal)
 			{
 				Vector3 tOther = tUnit.mRoot.transform.position;
 				float tDis = Vector2.Distance(tOther, _pos);

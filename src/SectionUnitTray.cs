@@ -113,7 +113,7 @@ public class SectionUnitTray
                 break;
             case eEditorSpriteType.Reward_Obstacle:
                 SStamp_RewardObstacle SRObs = _spriteUnit.mSpriteStamp as SStamp_RewardObstacle;
-                if (SRObs.mSubType == eObstacleSubType.Reward_Gift)
+                if (SRObs.mSubType == RewardObstacleSubType.CrystalBox)
                 {
                     mTotal_CrystalBox++;
                 }

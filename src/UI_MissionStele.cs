@@ -3,6 +3,12 @@ using DevTools;
 
 public class UI_MissionStele
 {
+    public class SteleState
+    {
+        //已推出宝藏任务(蓝色)，可被更高难度的任务替换
+        public const int DONE = 2;
+    }
+
     public GameObject mRoot;
 
     protected tk2dTextMesh mTextContext;
@@ -169,6 +175,7 @@ public class UI_MissionStele
 
     protected void SwtichState(int _state, bool _isChange)
     {
+        mState = _state;
         SetAllEffectEnable();
         switch (_state)
         {

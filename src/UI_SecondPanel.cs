@@ -53,7 +53,7 @@ public class UI_SecondPanel
     {
         mType = _type;
         mSelectHandler = _selectHandler;
-        if (mType == eSecondPanelType.eSPT_TwoChoose)
+        if (mType == eSecondPanelType.Select)
         {
             mChooseBtn.gameObject.SetActive(true);
             mExplainRoot.gameObject.SetActive(false);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//数值配置
+public class ConfigStamp : MonoBehaviour
+{
+}

@@ -1,0 +1,12 @@
+public enum eTreeTrunkType
+{
+    MainTrunk,
+    Normal,
+    Thorn,
+}
+
+public enum eTreePieceType
+{
+    Four_Point,
+    Switch,
+}

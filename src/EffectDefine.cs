@@ -1,0 +1,39 @@
+//特效类型
+public enum eEffectType
+{
+    //单位配置上的特效
+    Unit_Appear,
+    Unit_Vanish,
+    Unit_Hit,
+    Unit_PlayerHit,
+    Unit_BackUp1,
+    Unit_BackUp2,
+    Unit_PathLine,
+    //组合
+    Pair_Trail,
+    Pair_Sprint,
+    Pair_Sprint_Out,
+    Pair_PincerHit,
+    Pair_PincerHit_Out,
+    Pair_HitJump,
+    Pair_Injure,
+    Pair_Dead,
+    Pair_CrashSmoke,
+    Pair_Skill_UpWave,
+    Pair_Skill_JumpGeyEnergy,
+    EnergyBall,
+    //挑战
+    Challenge_Attack,
+    Challenge_Clamp,
+    Challenge_Reward,
+    Challenge_Hitjump,
+    //轨道
+    Spline_Start,
+    Spline_End,
+    Spline_JumpIn,
+    Spline_RunLine,
+    Spline_Trail,
+    Border_Line,
+    Border_EndLine,
+    BOSSBeHitlight,
+}

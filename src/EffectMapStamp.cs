@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//特效表
+public class EffectMapStamp : MonoBehaviour
+{
+    public EffectStamp[] mEffect;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//特效
+public class EffectStamp : MonoBehaviour
+{
+    public eEffectType mEffectType;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GenerateStamp : MonoBehaviour
+{
+    public int mDifficulty;
+}

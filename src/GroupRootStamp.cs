@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GroupRootStamp : MonoBehaviour
+{
+    public eGroupDifficulty mDifficulty;
+}

@@ -1,0 +1,1 @@
+public delegate void LevelBack(int _level);

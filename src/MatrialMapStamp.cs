@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//材质表
+public class MatrialMapStamp : MonoBehaviour
+{
+}

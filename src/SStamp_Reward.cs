@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//水晶奖励
+public class SStamp_Reward : SpriteStampBase
+{
+    public RewardCrystalSubType mSubType;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SectionRootStamp : MonoBehaviour
+{
+    public float mWidth;
+}

@@ -1,0 +1,71 @@
+//声音的枚举：名字即注册的声音资源名
+
+//单位配置上的音效部位
+public enum eSoundPart
+{
+    AttackSound,
+    Backsound1,
+    ShootSound,
+    TriggerSound,
+}
+
+//公共声音
+public enum eSoundPlay
+{
+    music_prepare,
+    music_wind,
+    music_a1,
+    music_a2,
+    music_a3,
+    music_boss,
+    c_getcrystal,
+    g_addbounes,
+    g_addhp,
+    g_bossattack,
+    g_bossboom,
+    g_break1,
+    g_break2,
+    g_challengefail,
+    g_challengegood,
+    g_challengestart,
+    g_clampfail,
+    g_clampgood,
+    g_comebullent,
+    g_enemydispear,
+    g_flyitemout,
+    g_getitem,
+    g_hitflyout,
+    g_hitjump,
+    g_inspline,
+    g_intersect,
+    g_playdeadboom,
+    g_playerhurtbullet,
+    g_playerhurtemeny,
+    g_playerhurttrap,
+    g_sprint,
+    g_thunderstrike,
+    g_uiantiquebreak,
+    g_uidead,
+    g_uigoaera,
+    g_uigolevel,
+    g_uilaser,
+    g_uimissiondone,
+    g_uirevive,
+    g_uistartfly,
+    ui_activemission,
+    ui_buygood,
+    ui_changeskill,
+    ui_click,
+    ui_failbuy,
+    ui_getantique,
+    ui_getskill,
+    ui_startgame,
+    ui_storebuyarea,
+    ui_storebuyglod,
+    ui_updifficult,
+}
+
+public enum eSoundRes
+{
+    Roledie,
+}

@@ -1,0 +1,4 @@
+//单位资源
+public class UnitResHold
+{
+}
