@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -24,5 +25,37 @@ public class LaunchTests : GameWorld
         EventInterface.RegistEventListenerGlobal(listener);
         Step(60 * 7);
         Assert.Equal(new List<string>() { "Logo", "Start" }, listener.mStages);
+    }
+
+    [Fact]
+    public void SecondStartReadsWhatTheFirstSaved()
+    {
+        StartGame();
+        Assert.Equal(0, Global.mGameSaveData.mGuide);
+        Global.mGameSaveData.mGuide = 1;
+        Global.SaveData();
+        //退出时Unity写出PlayerPrefs，再次启动时从文件读回
+        PlayerPrefs.Save();
+        EngineLoop.Reset();
+        PlayerPrefs.Reload();
+
+        StartGame();
+        Assert.Equal(1, Global.mGameSaveData.mGuide);
+    }
+
+    [Fact]
+    public void TestLaunchButtonResetsTheSave()
+    {
+        StartGame();
+        Global.mGameSaveData.mGuide = 1;
+        Global.SaveData();
+        //按钮在屏幕左上角
+        Vector3 button = new Vector3(Screen.width * 0.03f * 1.5f + 20, Screen.height - 10, 0);
+        Input.SetMouse(button, true);
+        Step(1);
+        Input.SetMouse(button, false);
+        Step(1);
+        Assert.Equal(0, Global.mGameSaveData.mGuide);
+        Assert.Equal(0, JsonMapper.ToObject<GameSaveData>(SaveSystem.instance.LoadFile()).mGuide);
     }
 }

@@ -37,6 +37,8 @@ namespace UnityEngine
             RunCoroutines(0);
             RunInvokes();
             Broadcast("LateUpdate");
+            Input.EndGUIFrame();
+            Broadcast("OnGUI");
             RunCoroutines(2);
             for (int i = sDelayedDestroy.Count - 1; i >= 0; i--)
                 if (sDelayedDestroy[i].at <= Time.time) { sPendingDestroy.Add(sDelayedDestroy[i].obj); sDelayedDestroy.RemoveAt(i); }

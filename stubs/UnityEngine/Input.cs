@@ -11,7 +11,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        static bool sPressed;
+        static bool sPressed, sGUIPressed;
+        internal static bool sGUIReleased;
         static Touch[] sTouches = new Touch[0];
         public static bool multiTouchEnabled { get; set; }
         public static Vector3 mousePosition { get; private set; }
@@ -23,9 +24,16 @@ namespace UnityEngine
         public static void SetMouse(Vector3 position, bool pressed) { mousePosition = position; sPressed = pressed; }
         public static void SetTouches(params Touch[] touches) { sTouches = touches ?? new Touch[0]; }
 
+        // a release of the button since the last GUI pass is a GUI click
+        internal static void EndGUIFrame()
+        {
+            sGUIReleased = sGUIPressed && !sPressed;
+            sGUIPressed = sPressed;
+        }
+
         internal static void Reset()
         {
-            sPressed = false;
+            sPressed = sGUIPressed = sGUIReleased = false;
             sTouches = new Touch[0];
             mousePosition = Vector3.zero;
             multiTouchEnabled = false;

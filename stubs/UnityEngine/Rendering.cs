@@ -111,6 +111,8 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static bool Button(Rect position, string text) => false;
+        // GUI rects are measured from the top left of the screen
+        public static bool Button(Rect position, string text) =>
+            Input.sGUIReleased && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
     }
 }
