@@ -77,7 +77,7 @@ public class ResourceLocalLoad
                 file.mRequest = save.mFile;
             }
             re.mProgress = enumResourceFileProgress.Loading;
-            re.mFileList = _resTable;
+            re.mFileList = new List<ResourceLocalFile>(_resTable);
             re.loadedCallback = _callback;
             mRequestListLoad.Add(re);
             return re;

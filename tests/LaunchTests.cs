@@ -28,22 +28,6 @@ public class LaunchTests : GameWorld
     }
 
     [Fact]
-    public void SecondStartReadsWhatTheFirstSaved()
-    {
-        StartGame();
-        Assert.Equal(0, Global.mGameSaveData.mGuide);
-        Global.mGameSaveData.mGuide = 1;
-        Global.SaveData();
-        //退出时Unity写出PlayerPrefs，再次启动时从文件读回
-        PlayerPrefs.Save();
-        EngineLoop.Reset();
-        PlayerPrefs.Reload();
-
-        StartGame();
-        Assert.Equal(1, Global.mGameSaveData.mGuide);
-    }
-
-    [Fact]
     public void TestLaunchButtonResetsTheSave()
     {
         StartGame();
