@@ -151,6 +151,7 @@ public class LogicStreamRevive : LogicStreamBase
 
 				mCameraMove.SetMoveSelf();
 				player.mPairMove.ResetRotate();
+				player.mPairMove.StartToFreeMove();
 				player.mStateMachine.StartToFreeFly();
 				player.mIsDead = false;
 				player.mPairEffect.SetTrailEnable(false);

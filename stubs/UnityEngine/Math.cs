@@ -217,7 +217,8 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random sRand = new System.Random();
-        internal static void Reset() { sRand = new System.Random(); }
+        // a reset engine draws the same numbers each time, so that a test can be repeated
+        internal static void Reset() { sRand = new System.Random(0); }
         public static int Range(int min, int max) => max <= min ? min : sRand.Next(min, max);
         public static float Range(float min, float max) => min + (float)(sRand.Next() / (double)(int.MaxValue - 1)) * (max - min);
     }

@@ -79,7 +79,15 @@ namespace UnityEngine
     public static class Physics2D
     {
         static Dictionary<(Collider2D, Collider2D), bool> sContacts = new Dictionary<(Collider2D, Collider2D), bool>();
-        internal static void Reset() => sContacts.Clear();
+        static HashSet<(int, int)> sIgnoreLayers = new HashSet<(int, int)>();
+        internal static void Reset() { sContacts.Clear(); sIgnoreLayers.Clear(); }
+
+        // the project's layer collision matrix
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) sIgnoreLayers.Add(key); else sIgnoreLayers.Remove(key);
+        }
 
         static List<Collider2D> Colliders()
         {
@@ -122,7 +130,8 @@ namespace UnityEngine
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
-                    if ((bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j] || !Overlap(cols[i], cols[j])) continue;
+                    int li = cols[i].gameObject.layer, lj = cols[j].gameObject.layer;
+                    if ((bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j] || sIgnoreLayers.Contains((Math.Min(li, lj), Math.Max(li, lj))) || !Overlap(cols[i], cols[j])) continue;
                     now[(cols[i], cols[j])] = cols[i].isTrigger || cols[j].isTrigger;
                 }
             var old = sContacts;
