@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// 击杀敌人时收取眼前的水晶
@@ -18,24 +17,8 @@ public class SE_CrystalBite : SkillExecuterBase
 		{
 			return;
 		}
-		bool tNeedTrigger = false;
 		Vector3 tPos = mUnit.mainPlayer.GetPlayerShowPos();
-		List<SectionUnitTray> tTrayList = mUnit.GetSectionUnitTrays();
-		for (int i = 0; i < tTrayList.Count; i++)
-		{
-			List<SpriteUnit> tUnitList = tTrayList[i].mCrystalList;
-			for (int j = 0; j < tUnitList.Count; j++)
-			{
-				SpriteUnit tUnit = tUnitList[j];
-				if (!tUnit.mIsDead && Vector2.Distance(tUnit.mRoot.transform.position, tPos) < mRange)
-				{
-					tUnit.LifeInjured(eUnitDieType.Touch);
-					EventInterface.BroadCastEvent(new Event_Game_GetNormalScore() { mStampbase = tUnit.mSpriteStamp });
-					tNeedTrigger = true;
-				}
-			}
-		}
-		if (tNeedTrigger)
+		if (TakeCrystals(mUnit, _unit => Vector2.Distance(_unit.mRoot.transform.position, tPos) < mRange))
 		{
 			SkillTrigger();
 		}

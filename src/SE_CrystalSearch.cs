@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// 击杀敌人时有机会收取全屏的水晶
@@ -18,21 +17,8 @@ public class SE_CrystalSearch : SkillExecuterBase
 		{
 			return;
 		}
-		List<SectionUnitTray> tTrayList = mUnit.GetSectionUnitTrays();
-		for (int i = 0; i < tTrayList.Count; i++)
-		{
-			List<SpriteUnit> tUnitList = tTrayList[i].mCrystalList;
-			for (int j = 0; j < tUnitList.Count; j++)
-			{
-				SpriteUnit tUnit = tUnitList[j];
-				//在屏幕中的才激活
-				if (!tUnit.mIsDead && tUnit.mRoot.activeSelf)
-				{
-					tUnit.LifeInjured(eUnitDieType.Touch);
-					EventInterface.BroadCastEvent(new Event_Game_GetNormalScore() { mStampbase = tUnit.mSpriteStamp });
-				}
-			}
-		}
+		//在屏幕中的才激活
+		TakeCrystals(mUnit, _unit => _unit.mRoot.activeSelf);
 		SkillTrigger();
 	}
 

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public enum SkillLiveType
@@ -30,6 +32,28 @@ public class SkillExecuterBase
         tEvent.mSkillExecuter = this;
         EventInterface.BroadCastEvent(tEvent);
     }
+
+	//收取本段落中符合条件的水晶，返回是否收取了
+	protected bool TakeCrystals(MHUnit _unit, Predicate<SpriteUnit> _match)
+	{
+		bool tTaken = false;
+		List<SectionUnitTray> tTrayList = _unit.GetSectionUnitTrays();
+		for (int i = 0; i < tTrayList.Count; i++)
+		{
+			List<SpriteUnit> tUnitList = tTrayList[i].mCrystalList;
+			for (int j = 0; j < tUnitList.Count; j++)
+			{
+				SpriteUnit tUnit = tUnitList[j];
+				if (!tUnit.mIsDead && _match(tUnit))
+				{
+					tUnit.LifeInjured(eUnitDieType.Touch);
+					EventInterface.BroadCastEvent(new Event_Game_GetNormalScore() { mStampbase = tUnit.mSpriteStamp });
+					tTaken = true;
+				}
+			}
+		}
+		return tTaken;
+	}
 
 	public void RoundReduce()
 	{
