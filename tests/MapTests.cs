@@ -52,7 +52,7 @@ public class MapTests : GameWorld
 
     static void Run(Action _beforeRun)
     {
-        GameProcessTests.RunGame(false, null, _beforeRun);
+        GameRunWorld.RunGame(false, null, _beforeRun);
     }
 
     static SectionMgr Sections { get { return ToolInterface.GetMoudleHandler<MHMap>().SecrtionMgr; } }

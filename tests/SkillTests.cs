@@ -6,7 +6,7 @@ public class SkillTests : GameWorld
 {
     static MHSkillMgr Skills { get { return ToolInterface.GetMoudleHandler<MHSkillMgr>(); } }
     static SpritePair Pair { get { return ToolInterface.GetMoudleHandler<MHUnit>().mainPlayer; } }
-    static GLP_GeneralHandler General { get { return GameProcessTests.Game.mGLP_General; } }
+    static GLP_GeneralHandler General { get { return GameRunWorld.Game.mGLP_General; } }
 
     //单位预制体：精灵标签与行为配置(无动画空闲，死亡时消失或播放死亡动画)
     static T Unit<T>(GameObject _parent, string _name, Vector2 _pos, eEditorSpriteType _type, eConfigDieType _die = eConfigDieType.Vanish) where T : SpriteStampBase
@@ -102,7 +102,7 @@ public class SkillTests : GameWorld
     public void SkillsBoughtBeforeTheRunAreCarriedIntoIt()
     {
         //准备阶段：买下每个技能的第二级，幸运技能道具给两个随机技能
-        GameProcessTests.RunGame(false, null, () =>
+        GameRunWorld.RunGame(false, null, () =>
         {
             foreach (SkillGroupTray group in Global.mSkillSystemMgr.SkillGroupList.FindAll(_g => _g.mSkillType == eSkillType.GameSkill))
             {
@@ -122,7 +122,7 @@ public class SkillTests : GameWorld
     [Fact]
     public void RoundSkillEndsAfterItsRoundsAndTimesSkillAfterItsUses()
     {
-        GameProcessTests.RunGame();
+        GameRunWorld.RunGame();
         PairData data = Pair.mPairData;
         Skills.AddOneSkill(eSkillConfig.EnSpeedUp);
         Skills.AddOneSkill(eSkillConfig.Shield);
@@ -164,7 +164,7 @@ public class SkillTests : GameWorld
     [InlineData(eSkillConfig.BoxBonuses)]
     public void SkillActsWhenItsTriggerComes(eSkillConfig _skill)
     {
-        GameProcessTests.RunGame();
+        GameRunWorld.RunGame();
         PairData data = Pair.mPairData;
         GameRunData run = General.mGameRunData;
         //技能的配置行：必然触发的机率

@@ -194,7 +194,7 @@ public class UITests : GameWorld
     static void ToGameRun()
     {
         CommonPrefabs();
-        GameProcessTests.GameRunPrefabs();
+        GameRunWorld.GameRunPrefabs();
         //结算技能页：出售项模板与"下一步"按钮
         GameObject end = Prefab(ResNameTable.UI_Prefab_GameUIRes).GetComponent<GameUIStamp>().mLevelend;
         Tree(end.FindScriptInChild<Transform>("SkillUI").gameObject, "Text_gold$ Text_amount$ SelectRoot UI_EftBuy IconShow%").AddComponent<tk2dUIItem>();

@@ -7,7 +7,7 @@ public class UnitTests : GameWorld
     //跑关阶段：关卡开始后组合在普通飞行
     static void Run()
     {
-        GameProcessTests.RunGame();
+        GameRunWorld.RunGame();
     }
 
     static SpritePair Pair { get { return ToolInterface.GetMoudleHandler<MHUnit>().mainPlayer; } }
@@ -191,7 +191,7 @@ public class UnitTests : GameWorld
         data.mTarget = Bullet(Prefab("Test/BossBullet"), 600).gameObject;
         data.mMultipleShoot = 1;
         Vector3 from = Pair.mRoot.transform.position + new Vector3(800, 0, 0);
-        GameProcessTests.Game.mShootStrategy.StartToBossBulletShoot(null, from, data, true, Vector3.left);
+        GameRunWorld.Game.mShootStrategy.StartToBossBulletShoot(null, from, data, true, Vector3.left);
         SectionUnitTray common = ToolInterface.GetMoudleHandler<MHMap>().SecrtionMgr.mCommonSectionTray.mSectionUnitMgr;
         SpriteUnit bullet = common.mSpriteList.Find(_u => _u.type == eSpriteType.Bullet);
         Step(6);
