@@ -24,11 +24,6 @@ public class ConfigMgr
 
     public void SetConfig(TextAsset _asset, eConfigType _type)
     {
-        if (_asset == null)
-        {
-            Debug.LogError("没有配置文件:" + _type);
-            return;
-        }
         switch (_type)
         {
             case eConfigType.Condition:

@@ -154,7 +154,7 @@ public class EState_CommonDie : SpriteStateBase
                 //创建出来
                 MHGlobalData mGlobalData = ToolInterface.GetGlobleMoudleHandler<MHGlobalData>();
                 mGlobalData.mFlyItemSystem.CreateByRewardReturn(criticalReward,
-                    mSpriteUnit.mRoot.transform.position, true, true, true, true);
+                    mSpriteUnit.mRoot.transform.position, true, true);
 
 
                 //播放掉血
@@ -188,7 +188,7 @@ public class EState_CommonDie : SpriteStateBase
                 //创建出来
                 
                 mGlobal.mFlyItemSystem.CreateByRewardReturn(criticalReward,
-                    mSpriteUnit.mRoot.transform.position, true, true, true, true);
+                    mSpriteUnit.mRoot.transform.position, true, true);
             }
         }
     }

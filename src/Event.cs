@@ -304,10 +304,8 @@ public class EventMethod : System.Attribute
         mPriority = priority;
     }
     //以事件类型、事件名或分组标记
-    public object mKey;
     public EventMethod(object key)
     {
-        mKey = key;
     }
 }
 //定义类或方法中的函数为接口响应

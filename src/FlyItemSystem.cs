@@ -93,7 +93,7 @@ public class FlyItemSystem
         return tDist;
     }
 
-    public void CreateByRewardReturn(RewardReturn _rewardReturn, Vector3 _pos, bool _isNeedTanfrom, bool _isMainUI,bool _isDelay,bool _isPlayoutSound)
+    public void CreateByRewardReturn(RewardReturn _rewardReturn, Vector3 _pos, bool _isNeedTanfrom, bool _isMainUI,bool _isDelay = true,bool _isPlayoutSound = true)
     {
         Vector3 tPos = _pos;
 

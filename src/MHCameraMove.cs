@@ -18,7 +18,7 @@ public class MHCameraMove : ModuleHandlerBase
 
     //地图运动，状态机
 	public int mRunMode;                //1运行状态；0停止状态；2后处理状态
-	public const int s_MoveMode_PlayerMove = 1;
+	public const int s_MoveMode_PlayerMove = 2;
 	public CameraMoveType mCameraMoveType; //移动方式
 
     /// <summary>

@@ -235,10 +235,10 @@ public class MHGlobalData : ModuleHandlerBase
             mResultObj = JsonMapper.ToObject<GameSaveData>(mSaveDataStr);
             mGameSaveData = mResultObj;
         }
+        mGameSaveData.LoadCheck();
         mMissionSystemMgr.LoadSaveData(mGameSaveData);
         mSkillSystemMgr.LoadSaveData(mGameSaveData);
         mGameControlData.mSunBadge = mGameSaveData.mSunBadge;
-        mGameSaveData.LoadCheck();
         SetInitialSkillValue();
         if (mManualData.mOpenMainMission == true)
         {

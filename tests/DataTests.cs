@@ -193,11 +193,14 @@ public class DataTests : GameWorld
         Assert.Equal(2, Missions.GetTheNewestLevel());
     }
 
+    //损坏的存档，也没有技能列表
     [Fact]
     public void DamagedSaveLoadsToSafeState()
     {
-        PlayerPrefs.SetString("Save", "{\"mNewestScene\":7,\"mNewestGroup\":2,\"mIsBuySecne2\":1,\"mCompleteTreasureMission\":[{\"mID\":99999,\"mState\":-1},{\"mID\":20012,\"mState\":5,\"mValue\":40}],\"mSkills\":[]}");
-        StartGame();
+        PlayerPrefs.SetString("Save", "{\"mNewestScene\":7,\"mNewestGroup\":2,\"mIsBuySecne2\":1,\"mCompleteTreasureMission\":[{\"mID\":99999,\"mState\":-1},{\"mID\":20012,\"mState\":5,\"mValue\":40}]}");
+        Assert.Equal(new List<string>() { "Logo", "Start" }, StartGame());
+        Assert.Empty(Global.mGameSaveData.mSkills);
+        Assert.Equal(2, Global.mGameControlData.mMaxDifficulty);
         Assert.Equal(-1, Missions.mNewestScene);
         Assert.Empty(Missions.mUnCompleteMission);
         Assert.Equal(2, Missions.GetTheNewestLevel());

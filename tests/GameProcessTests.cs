@@ -32,15 +32,36 @@ public class GameProcessTests : GameRunWorld
         Assert.Equal(4, Pair.mPairData.mLeftLife);
         Assert.Equal(150f, Pair.mPairData.mEnergyMax);
         Assert.False(Pair.mIsDead);
-        Assert.Equal(MHCameraMove.s_MoveMode_PlayerMove, ToolInterface.GetMoudleHandler<MHCameraMove>().mRunMode);
+        Assert.Equal(1, ToolInterface.GetMoudleHandler<MHCameraMove>().mRunMode);
         Assert.Same(Levels.RunCreateData, ToolInterface.GetMoudleHandler<MHMap>().SecrtionMgr.mCurrectCreateData);
+
+        //左半屏上下滑动操纵主角
+        float y = Pair.mRoot.transform.position.y;
+        Slide(540);
+        Slide(740);
+        Play(0.5f);
+        float up = Pair.mRoot.transform.position.y;
+        Slide(340);
+        Play(0.5f);
+        float down = Pair.mRoot.transform.position.y;
+        Assert.True(up > y + 100);
+        Assert.True(down < up - 100);
     }
 
+    static void Slide(float _y)
+    {
+        Input.SetTouches(new Touch() { position = new Vector2(300, _y), phase = TouchPhase.Moved });
+        Step(1);
+    }
+
+    //在关卡最后一段死亡，复活后接着飞，不算过关
     [Fact]
     public void DeathOffersReviveAndReviveGoesOn()
     {
         Recorder rec = RunGame();
         General.GainCrystal(30);
+        int sections = Levels.RunCreateData.mLevelResName.Count;
+        Assert.True(PlayUntil(() => rec.mEvents.FindAll(e => e == "SectionEnd").Count == sections - 1, 40));
         rec.mEvents.Clear();
 
         DieToResult();

@@ -62,7 +62,8 @@ public class GameRunWorld : GameWorld
     {
         sButtons = 0;
         GameUIStamp ui = Prefab(ResNameTable.UI_Prefab_GameUIRes).AddComponent<GameUIStamp>();
-        GameObject op = ui.mOPerator = Nodes(Prefab("Test/UI_Game_OP"), "LD", "Slide/Slider_btn", "Slide/LimitPos");
+        GameObject op = ui.mOPerator = Nodes(Prefab("Test/UI_Game_OP"), "LD", "Slide/Slider_btn");
+        Node(op, "Slide/LimitPos").transform.localPosition = new Vector3(0, 100, 0);
         foreach (string btn in new string[] { "UpBtn", "DownBtn" })
         {
             MyVirtualButton button = Add<MyVirtualButton>(op, btn);

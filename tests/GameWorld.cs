@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 //测试数据：引擎资源里本应有的预制体内容由测试自己搭出来
@@ -38,11 +39,25 @@ public class GameWorld : TestWorld
         get { return ToolInterface.GetGlobleMoudleHandler<MHGlobalData>(); }
     }
 
-    //从启动场景开始，经Logo阶段走到Start阶段
-    public static void StartGame()
+    class SwitchListener
+    {
+        public List<string> mStages = new List<string>();
+
+        [EventMethod(typeof(Event_Stage_Switch))]
+        void OnSwitch(Event_Stage_Switch _event)
+        {
+            mStages.Add(_event.mNextStage);
+        }
+    }
+
+    //从启动场景开始，经Logo阶段走到Start阶段；返回切换过的阶段
+    public static List<string> StartGame()
     {
         CommonPrefabs();
         LaunchScene.Create();
+        SwitchListener listener = new SwitchListener();
+        EventInterface.RegistEventListenerGlobal(listener);
         Step(60 * 7);
+        return listener.mStages;
     }
 }

@@ -91,7 +91,7 @@ public class MapTests : GameWorld
         Mesh mesh = tree.mesh;
         Assert.All(mesh.vertices, _v => Assert.Equal(Vector3.zero, _v));
         float before = 0;
-        for (int i = 0; i < 60 * 10 && mesh.vertices[0] == Vector3.zero; i++)
+        for (int i = 0; i < 60 * 10 && mesh.vertices[0].sqrMagnitude == 0; i++)
         {
             before = unit.mRoot.transform.position.x - Units.mainPlayer.mRoot.transform.position.x;
             Step(1);

@@ -35,7 +35,6 @@ namespace UnityEngine
             }
         }
         public AnimationClip GetClip(string name) => this[name].clip;
-        public bool isPlaying { get { foreach (var s in mStates.Values) if (s.enabled) return true; return false; } }
         public bool Play() => Play(clip.name);
         public void CrossFade(string animation, float fadeLength) => Play(animation);
         public bool Play(string animation)

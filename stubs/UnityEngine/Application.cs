@@ -7,14 +7,15 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40 }
+    public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
+    public enum SystemLanguage { Chinese, English }
 
     public static class Application
     {
         static string Folder(string name) => Path.Combine(Directory.GetCurrentDirectory(), name);
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        // the language of the host's culture
+        public static SystemLanguage systemLanguage => CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "zh" ? SystemLanguage.Chinese : SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
         public static string dataPath => Folder("Data");
         public static string persistentDataPath => Folder("PersistentData");
@@ -60,7 +61,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); sDirty = true; }
         public static void DeleteAll() { Values.Clear(); sDirty = true; }
         public static void Save()
         {

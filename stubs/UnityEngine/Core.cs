@@ -16,7 +16,6 @@ namespace UnityEngine
         public static float time => sInFixed ? sFixedTime : sTime;
         public static float deltaTime => sInFixed ? fixedDeltaTime : sDelta;
         public static float unscaledTime => sUnscaledTime;
-        public static float realtimeSinceStartup => sUnscaledTime;
 
         internal static void BeginFrame(float dt)
         {
@@ -40,8 +39,6 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float mSeconds; public WaitForSeconds(float seconds) { mSeconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public class AsyncOperation : YieldInstruction
     {
@@ -53,21 +50,14 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour mOwner;
-        internal IEnumerator mRoot;
         internal Stack<IEnumerator> mStack = new Stack<IEnumerator>();
         internal bool mDone;
         object mWait;
         float mResumeAt;
         int mFrame;
 
-        internal bool Ready(int phase)
+        internal bool Ready()
         {
-            switch (mWait)
-            {
-                case WaitForFixedUpdate _: return phase == 1;
-                case WaitForEndOfFrame _: return phase == 2;
-            }
-            if (phase != 0) return false;
             switch (mWait)
             {
                 case WaitForSeconds _: return Time.time >= mResumeAt;

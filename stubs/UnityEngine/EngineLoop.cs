@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: the player loop (frames, life-cycle messages, coroutines, invokes, destroys).
+// Stand-in of the Unity engine: the player loop (frames, life-cycle messages, coroutines, destroys).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,13 +11,10 @@ namespace UnityEngine
         internal static List<GameObject> sObjects = new List<GameObject>();
         internal static List<MonoBehaviour> sBehaviours = new List<MonoBehaviour>();
         internal static List<Coroutine> sCoroutines = new List<Coroutine>();
-        internal static List<Invocation> sInvokes = new List<Invocation>();
         internal static List<Object> sPendingDestroy = new List<Object>();
         internal static List<(Object obj, float at)> sDelayedDestroy = new List<(Object, float)>();
         internal static bool sMakingAsset;
         static readonly Dictionary<(Type, string), MethodInfo> sMethods = new Dictionary<(Type, string), MethodInfo>();
-
-        internal class Invocation { public MonoBehaviour mOwner; public string mMethod; public float mAt, mRepeat; }
 
         public static void Step(float deltaTime)
         {
@@ -30,16 +27,13 @@ namespace UnityEngine
                 Broadcast("FixedUpdate");
                 Physics2D.Simulate();
                 Time.sInFixed = false;
-                RunCoroutines(1);
             }
             RunStarts();
             Broadcast("Update");
-            RunCoroutines(0);
-            RunInvokes();
+            RunCoroutines();
             Broadcast("LateUpdate");
             Input.EndGUIFrame();
             Broadcast("OnGUI");
-            RunCoroutines(2);
             for (int i = sDelayedDestroy.Count - 1; i >= 0; i--)
                 if (sDelayedDestroy[i].at <= Time.time) { sPendingDestroy.Add(sDelayedDestroy[i].obj); sDelayedDestroy.RemoveAt(i); }
             while (sPendingDestroy.Count > 0)
@@ -53,7 +47,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in sObjects.ToArray()) if (go.transform.mParent == null) DestroyNow(go);
-            sObjects.Clear(); sBehaviours.Clear(); sCoroutines.Clear(); sInvokes.Clear();
+            sObjects.Clear(); sBehaviours.Clear(); sCoroutines.Clear();
             sPendingDestroy.Clear(); sDelayedDestroy.Clear();
             Time.Reset(); Input.Reset(); Physics2D.Reset(); Random.Reset(); Resources.Reset(); SceneManagement.SceneManager.Reset();
         }
@@ -116,7 +110,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { mOwner = owner, mRoot = routine };
+            var c = new Coroutine { mOwner = owner };
             c.mStack.Push(routine);
             sCoroutines.Add(c);
             c.Resume();
@@ -127,25 +121,15 @@ namespace UnityEngine
             foreach (var c in sCoroutines) if (c.mOwner == (object)owner && match(c)) c.mDone = true;
             sCoroutines.RemoveAll(c => c.mDone);
         }
-        static void RunCoroutines(int phase)
+        static void RunCoroutines()
         {
             foreach (var c in sCoroutines.ToArray())
             {
                 if (c.mDone) continue;
                 if (c.mOwner.mDestroyed) { c.mDone = true; continue; }
-                if (c.Ready(phase)) c.Resume();
+                if (c.Ready()) c.Resume();
             }
             sCoroutines.RemoveAll(c => c.mDone);
-        }
-        static void RunInvokes()
-        {
-            foreach (var i in sInvokes.ToArray())
-            {
-                if (i.mOwner.mDestroyed) { sInvokes.Remove(i); continue; }
-                if (i.mAt > Time.time || !sInvokes.Contains(i)) continue;
-                if (i.mRepeat > 0) i.mAt += i.mRepeat; else sInvokes.Remove(i);
-                Send(i.mOwner, i.mMethod);
-            }
         }
 
         internal static void Destroy(Object obj, float t)
@@ -164,7 +148,6 @@ namespace UnityEngine
                 go.transform.mParent?.mChildren.Remove(go.transform);
                 go.transform.mParent = null;
             }
-            else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
             else if (obj is Component c)
             {
                 if (c is MonoBehaviour mb) { if (mb.mLive) SetLive(mb, false); if (mb.mAwoken) Send(mb, "OnDestroy"); Forget(mb); }

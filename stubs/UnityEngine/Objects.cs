@@ -13,7 +13,6 @@ namespace UnityEngine
         internal string mName = "";
         public virtual string name { get => mName; set => mName = value; }
         public int GetInstanceID() => mId;
-        public override string ToString() => name + " (" + GetType().FullName + ")";
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.mDestroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
@@ -29,15 +28,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
         public static void Destroy(Object obj) => EngineLoop.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => EngineLoop.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object obj) { }
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in EngineLoop.sObjects.ToArray())
-                if (go.activeInHierarchy)
-                    foreach (var c in go.mComponents) if (c is T t && !c.mDestroyed) return t;
-            return null;
-        }
     }
 
     public sealed class GameObject : Object
@@ -49,7 +39,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
+        public GameObject() : this("GameObject") { }
         public GameObject(string name, params Type[] components)
         {
             mName = name;
@@ -90,7 +80,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in mComponents) if (c is T t && !c.mDestroyed) return t; return default; }
         public Component GetComponent(Type type) { foreach (var c in mComponents) if (type.IsInstanceOfType(c) && !c.mDestroyed) return c; return null; }
-        public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in mComponents) if (c is T t && !c.mDestroyed) l.Add(t); return l.ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default; }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -139,7 +128,6 @@ namespace UnityEngine
         public override string name { get => mGameObject?.name; set => mGameObject.name = value; }
         public T GetComponent<T>() => mGameObject.GetComponent<T>();
         public Component GetComponent(Type type) => mGameObject.GetComponent(type);
-        public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => mGameObject.GetComponentInParent<T>();
@@ -169,20 +157,12 @@ namespace UnityEngine
         {
             if (!mGameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine on " + name + ", which is not active: not started");
                 return null;
             }
             return EngineLoop.StartCoroutine(this, routine);
         }
         public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)EngineLoop.FindMethod(GetType(), methodName).Invoke(this, null));
-        public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, c => c.mRoot == routine);
         public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, c => true);
-
-        public void Invoke(string methodName, float time) => EngineLoop.sInvokes.Add(new EngineLoop.Invocation { mOwner = this, mMethod = methodName, mAt = Time.time + time });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.sInvokes.Add(new EngineLoop.Invocation { mOwner = this, mMethod = methodName, mAt = Time.time + time, mRepeat = repeatRate });
-        public void CancelInvoke() => EngineLoop.sInvokes.RemoveAll(i => i.mOwner == (object)this);
-        public void CancelInvoke(string methodName) => EngineLoop.sInvokes.RemoveAll(i => i.mOwner == (object)this && i.mMethod == methodName);
-        public bool IsInvoking(string methodName) => EngineLoop.sInvokes.Exists(i => i.mOwner == (object)this && i.mMethod == methodName);
     }
 }

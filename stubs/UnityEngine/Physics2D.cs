@@ -116,7 +116,7 @@ namespace UnityEngine
         {
             foreach (var go in EngineLoop.sObjects.ToArray())
                 foreach (var c in go.mComponents.ToArray())
-                    if (c is Rigidbody2D rb && go.activeInHierarchy && !rb.mDestroyed && (rb.mMoveTo.HasValue || rb.velocity != Vector2.zero))
+                    if (c is Rigidbody2D rb && go.activeInHierarchy && !rb.mDestroyed && (rb.mMoveTo.HasValue || rb.velocity.sqrMagnitude > 0))
                     {
                         Vector3 p = rb.transform.position;
                         Vector2 to = rb.mMoveTo ?? (Vector2)p + rb.velocity * Time.fixedDeltaTime;
@@ -153,7 +153,7 @@ namespace UnityEngine
             {
                 var p = Closest(other, self.Center);
                 var n = (self.Center - p).normalized;
-                if (n == Vector2.zero) n = (self.Center - other.Center).normalized;
+                if (n.sqrMagnitude == 0) n = (self.Center - other.Center).normalized;
                 arg = new Collision2D { collider = other, contacts = new[] { new ContactPoint2D { point = p, normal = n } } };
             }
             foreach (var c in self.gameObject.mComponents.ToArray())

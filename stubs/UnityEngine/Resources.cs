@@ -71,7 +71,7 @@ namespace UnityEngine
         public Object mainAsset => null;
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
         {
-            Debug.LogError("Failed to read data for the AssetBundle.");
+            Debug.LogError("LoadFromMemoryAsync: no asset bundle can be read here (bundles are engine assets)");
             return new AssetBundleCreateRequest();
         }
         public Object LoadAsset(string name) => null;

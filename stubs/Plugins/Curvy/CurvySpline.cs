@@ -67,17 +67,7 @@ namespace FluffyUnderware.Curvy
         }
     }
 
-    public class CurvySplineMoveEventArgs : System.EventArgs
-    {
-        public Controllers.SplineController Sender;
-        public CurvySpline Spline;
-
-        public CurvySplineMoveEventArgs(Controllers.SplineController _sender, CurvySpline _spline)
-        {
-            Sender = _sender;
-            Spline = _spline;
-        }
-    }
+    public class CurvySplineMoveEventArgs : System.EventArgs { }
 
     public class CurvySplineMoveEvent
     {
@@ -138,7 +128,7 @@ namespace FluffyUnderware.Curvy.Controllers
             if (to >= len)
             {
                 IsPlaying = false;
-                OnEndReached.Invoke(new CurvySplineMoveEventArgs(this, spline));
+                OnEndReached.Invoke(new CurvySplineMoveEventArgs());
             }
         }
     }

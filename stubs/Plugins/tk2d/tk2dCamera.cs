@@ -1,4 +1,4 @@
-// Stand-in of 2D Toolkit: a camera wrapper over the Camera on its own object.
+// Stand-in of 2D Toolkit: a camera wrapper over the Camera on its own object, one world unit to a screen pixel at zoom 1.
 using UnityEngine;
 
 public class tk2dCamera : MonoBehaviour
@@ -10,7 +10,9 @@ public class tk2dCamera : MonoBehaviour
         get
         {
             Camera cam = GetComponent<Camera>();
-            return cam != null ? cam : gameObject.AddComponent<Camera>();
+            if (cam == null) cam = gameObject.AddComponent<Camera>();
+            cam.orthographicSize = Screen.height * 0.5f / ZoomFactor;
+            return cam;
         }
     }
 }
