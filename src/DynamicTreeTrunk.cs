@@ -240,7 +240,7 @@ public class DynamicTreeTrunk : DynamicTreeTrunkBase {
 
             startP = p3 - nts * sideW;
 
-            _switch.mLogicHeight = startP.y - p1.y;
+            _switch.mLogicHeight = startP.y - p3.y;
 
             _switch.mTargetPoint = to1Qua * startP + mGrowPos;
         }
@@ -626,7 +626,7 @@ public class DynamicTreeTrunk : DynamicTreeTrunkBase {
     public override void ReverseStart()
     {
         mState = 2;
-        mRunTreePiece = mRunPieceList[ mPieceList.Count - 1 ];
+        mRunTreePiece = mRunPieceList[ mRunPieceList.Count - 1 ];
         mRunTreePiece.ReverseStart();
     }
 
