@@ -72,6 +72,7 @@ public class EH_2DMoveByPoints : EH_2DMoveBase
 		                              secondObj.transform.position, 
 		                              UnityEngine.Random.Range(0f, 1f));
 		mSpriteUnit.mRoot.transform.position = midPos;
+		mRunIndex = tstIndex;
 
 	
 	}
