@@ -97,6 +97,10 @@ public class EH_Effect : SpriteHandler
     /// </summary>
     public void SetPoliceHeadLight(bool isShow)
     {
+        if (mPoliceHeadLight == null)
+        {
+            return;
+        }
         mPoliceHeadLight.SetActive(isShow);
         if (isShow == false)
         {
