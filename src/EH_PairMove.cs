@@ -196,13 +196,17 @@ public class EH_PairMove : SpriteHandler
 
     public void SetEffectBlock()
     {
+        bool isBlock = mIsBlock;
         mIsBlock = true;
         mblockValue = 0.65f;
         if (mMoveState == ePairMoveState.Spline)
         {
             mblockValue = 0.55f;
         }
-        SetSpeed(mFowardSpeed);
+        if (!isBlock)
+        {
+            SetSpeed(mFowardSpeed);
+        }
     }
     public void SetIsBlock(bool _isblock)
     {
@@ -237,7 +241,7 @@ public class EH_PairMove : SpriteHandler
             else
             {
                 //速度为相机速度减速度
-                mFowardSpeed = mFowardSpeed * mblockValue;
+                mFowardSpeed = mCameraMove.Speed * mblockValue;
             }
         }
 

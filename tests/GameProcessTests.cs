@@ -46,6 +46,13 @@ public class GameProcessTests : GameRunWorld
         float down = Pair.mRoot.transform.position.y;
         Assert.True(up > y + 100);
         Assert.True(down < up - 100);
+
+        //撞到地形减速，撞完恢复相机速度
+        float speed = ToolInterface.GetMoudleHandler<MHCameraMove>().Speed;
+        Pair.BeginSlowDown(null, 0.1f, true);
+        Assert.True(Pair.mPairMove.mFowardSpeed < speed);
+        Play(0.5f);
+        Assert.Equal(speed, Pair.mPairMove.mFowardSpeed);
     }
 
     static void Slide(float _y)
