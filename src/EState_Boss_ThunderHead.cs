@@ -71,7 +71,7 @@ public class EState_Boss_ThunderHead : EState_Elite_Base
             else
             {
                 //计算angle
-                float angle = mShootData.mBossAroundAmout * Random.Range(15f, 30f);
+                float angle = bulletCount * Random.Range(15f, 30f);
                 List<Vector3> leftDirect = GetLeftScatterDirect(
                     bulletCount, angle);
 
