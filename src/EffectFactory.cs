@@ -127,6 +127,7 @@ public class EffectFactory
         {
             return null;
         }
+        tNewEft.SetGameObjectParent(_root.transform);
         tNewEft.transform.localRotation = Quaternion.identity;
         tNewEft.transform.parent = mEffectRoot.transform;
 
