@@ -350,7 +350,7 @@ public class GLP_GeneralHandler : GameLP
             else
             {
                 float countRange = UnityEngine.Random.Range(0f, 1f);
-                int level = UnityEngine.Random.Range(1, maxlevel);
+                int level = UnityEngine.Random.Range(1, maxlevel + 1);
 
                 if (countRange < dropAnti)
                 {
