@@ -45,7 +45,7 @@ public class SingleChangeValueTray
 	{
 		int _Value = (int)(_baseValue*(1 + mDifAddRate));
 		float _growRate = (mGrowRate * mCurrentLevel);
-		int _final = (int)(_Value *  _growRate);
+		int _final = (int)(_Value * (1 + _growRate));
 		if(_growRate <= 0)
 		{
 			_final = _Value;
