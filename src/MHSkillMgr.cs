@@ -33,7 +33,7 @@ public class MHSkillMgr : ModuleHandlerBase
     //这边的随机就没有依次排除了，可能出现重复问题
     public void AddRandomSkill(int _number)
     {
-        for (int i = 0; i < mUnUseList.Count; i++)
+        for (int i = 0; i < _number && mUnUseList.Count > 0; i++)
         {
             if (i >= _number)
             {
