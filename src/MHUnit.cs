@@ -216,7 +216,10 @@ public class MHUnit : ModuleHandlerBase
     }
     public override void Destory()
     {
-        mPalyerPair.Destory();
+        if (mPalyerPair != null)
+        {
+            mPalyerPair.Destory();
+        }
         mPalyerPair = null;
 
         mFactory.Destory();
