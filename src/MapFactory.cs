@@ -79,6 +79,9 @@ public class MapFactory
 					bool useForcedSpecial = forceSpecial;
 					if (useForcedSpecial)
 					{
+						maxSpecialLevel--;
+						forceSpecial = maxSpecialLevel > 0;
+						specialQuota--;
 						levelLogicData.mLevelSectionType = eLevelSectionType.SpecialMode;
 					}
 					else

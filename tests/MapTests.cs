@@ -67,6 +67,17 @@ public class MapTests : GameWorld
         return xs;
     }
 
+    //任务要两个特殊关：一个场景四关，首关普通，随后两关特殊，其余普通，最后Boss
+    [Fact]
+    public void MissionNeedingSpecialLevelsGetsThatManyAndNoMore()
+    {
+        MapCreaterData data = new MapCreaterData() { mNewestLevel = 1, mBaseDiffiult = 5, mNowLoop = 1 };
+        data.mMissionList = new List<MissionMapTray>() { new MissionMapTray() { mNeedSpecialLevel = 2 } };
+        MapFactory.GenerateCompeleteLoopLevelData(data);
+        Assert.Equal(new List<eLevelSectionType>() { eLevelSectionType.FreeMode, eLevelSectionType.SpecialMode, eLevelSectionType.SpecialMode, eLevelSectionType.FreeMode, eLevelSectionType.BossMode },
+            data.mResultList.ConvertAll(_l => _l.mLevelSectionType));
+    }
+
     //长树陷阱：玩家到它400以内时触发，树干按片段长成网格
     [Fact]
     public void GrowTreeTrapGrowsItsTrunkIntoTheMesh()
