@@ -112,7 +112,10 @@ public class MapToUnitFactory
 		}
 		if(objBase.mBaseType == eEditorSpriteType.Bullet)
 		{
-			objUnit = CreateBullet(common,_unit,false,_pos,false,Vector3.zero);
+			if(_unit == null)
+				objUnit = CreateBulletSide(common,false,Vector3.zero);
+			else
+				objUnit = CreateBullet(common,_unit,false,_pos,false,Vector3.zero);
 
 		}else{
 			GameObject objParam = GameObject.Instantiate(common);
