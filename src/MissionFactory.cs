@@ -20,7 +20,7 @@ public class MissionFactory
         for (int i = 0; i < tworldlist.Count; i++)
         {
             LevelLogicData one = tworldlist[i];
-            if (one.mLoop == 1)
+            if (one.mLoop == _gameRundata.mNowLoop - 1)
             {
                 harmall += one.mStatisticsData.mTakeDamage;
             }
