@@ -534,8 +534,8 @@ public class PreparePageAltar : PreparePagebase
         int theIndex = level - 1;
         if (theIndex < 0)
             theIndex = 0;
-        if (theIndex > 3)
-            theIndex = 3;
+        if (theIndex > mDoorList.Count - 1)
+            theIndex = mDoorList.Count - 1;
         mDoorList[theIndex].SetActive(true);
     }
 
