@@ -134,6 +134,7 @@ public class ResourceBundlePool
             {
                 request.mRootResource.mProgress = enumResourceFileProgress.Error;
                 Debug.LogError("Error ! The Resource is Error!");
+                LoadCompleteHandle(request);
                 mLoadList.RemoveAt(i);
                 i--;
             }
@@ -166,6 +167,8 @@ public class ResourceBundlePool
                 request.mFile = null;
 
                 ResourceBundle rootBundle = request.mRootResource;
+                try
+                {
                 //获取AssetBundle
                 rootBundle.mAssetBundle = request.createRequest.assetBundle;
 
@@ -203,8 +206,6 @@ public class ResourceBundlePool
                     i--;
                 }
 
-                try
-                {
                 }
                 catch (System.Exception e)
                 {
@@ -271,6 +272,7 @@ public class ResourceBundlePool
             {
                 if (resBundle.mProgress == enumResourceFileProgress.Error)
                 {
+                    _parent.mProgress = enumResourceBundleProgress.Error;
                     continue;
                 }
                 var request = resBundle.mRequest;
@@ -453,8 +455,10 @@ public class ResourceBundlePool
                 abr = _bundle.mAssetBundle.LoadAssetAsync(ast.mMainPre, typeof(Texture));
                 break;
             case enumAssetbundleStampType.Animation:
+                abr = _bundle.mAssetBundle.LoadAssetAsync(ast.mMainPre, typeof(AnimationClip));
                 break;
             case enumAssetbundleStampType.Sound:
+                abr = _bundle.mAssetBundle.LoadAssetAsync(ast.mMainPre, typeof(AudioClip));
                 break;
             case enumAssetbundleStampType.Script:
                 _bundle.mOriginalResource = _bundle.mAssetBundle.LoadAsset(ast.mMainPre);

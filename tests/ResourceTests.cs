@@ -141,7 +141,7 @@ public class ResourceTests : GameWorld
         Assert.Same(second, ResStage.sStarted[2].LoadingCache.GetResFile(Text));
     }
 
-    //包文件不存在：文件只读一次，包记为错误，回调不会到；再次请求时直接走错误返回
+    //包文件不存在：文件只读一次，包记为错误，请求者听到错误；再次请求时直接走错误返回
     [Fact]
     public void MissingBundleEndsInError()
     {
@@ -166,7 +166,7 @@ public class ResourceTests : GameWorld
         }
         Assert.Contains("Assetbundles_Android/Missing.assetbundle", first);
         Assert.Contains("The Resource is Error!", first);
-        Assert.DoesNotContain("Missing.assetbundle is Error!", first);
+        Assert.Contains("The Resource Missing.assetbundle is Error!", first);
         Assert.Contains("The Resource Missing.assetbundle is Error!", log.ToString());
         Assert.Equal(2, log.ToString().Split("path:").Length);
         Assert.Empty(loaded);
