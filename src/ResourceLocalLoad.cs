@@ -49,6 +49,7 @@ public class ResourceLocalLoad
         if (_resTable.Count >= 1)
         {
             ResourceLocalRequest re = new ResourceLocalRequest();
+            List<ResourceLocalFile> validFiles = new List<ResourceLocalFile>();
             for (int i = 0; i < _resTable.Count; i++)
             {
                 ResourceLocalFile file = _resTable[i];
@@ -75,9 +76,10 @@ public class ResourceLocalLoad
                     mResourceDic.Add(file.mPath, save);
                 }
                 file.mRequest = save.mFile;
+                validFiles.Add(file);
             }
             re.mProgress = enumResourceFileProgress.Loading;
-            re.mFileList = new List<ResourceLocalFile>(_resTable);
+            re.mFileList = validFiles;
             re.loadedCallback = _callback;
             mRequestListLoad.Add(re);
             return re;
