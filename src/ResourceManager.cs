@@ -105,7 +105,11 @@ public class ResourceManager
             if (mPackage.mResourceBundle == null)
             {
                 mPackage.mProgress = enumResourceProgress.Error;
-                LoadBundleCompeleteCollection(_clip);
+                SIResource _res = GetSIResource(_clip.mType);
+                if (_res == null)
+                    Debug.LogError("Error!The ResourceCollection is Empty!");
+                else
+                    _res.ResourceLoadCompelete(mPackage);
                 return;
             }
 
