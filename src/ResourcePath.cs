@@ -97,7 +97,7 @@ public class ResourcePath
                 case RuntimePlatform.IPhonePlayer:
                     return "file://" + Application.persistentDataPath + "/DLC";
                 case RuntimePlatform.Android:
-                    return "jar:file://" + Application.persistentDataPath + "/DLC";
+                    return "file://" + Application.persistentDataPath + "/DLC";
                 case RuntimePlatform.WindowsEditor:
                 case RuntimePlatform.OSXEditor:
                     return "file://" + Application.dataPath + "/../DLC";
