@@ -48,6 +48,7 @@ public class SIResourceBinary : SIResourceBase
     {
         if (_file.mProgress == enumResourceFileProgress.Error)
         {
+            mResourceList.Remove(_file.mFileName);
             return;
         }
         SIResourceBinarySave resSave = null;
