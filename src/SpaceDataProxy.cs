@@ -18,7 +18,7 @@ public class SpaceDataProxy
 
     public void SetData()
     {
-        mItemList.Clear();
+        Clear();
         Transform src = mSpaceMemory.root.transform;
         for (int i = 0; i < src.childCount; ++i)
         {
@@ -51,6 +51,10 @@ public class SpaceDataProxy
 
     public void Clear()
     {
+        for (int i = 0; i < mItemList.Count; ++i)
+        {
+            GameObject.Destroy(mItemList[i]);
+        }
         mItemList.Clear();
     }
 }
