@@ -245,7 +245,7 @@ public class StatgeManager
         if (ChangeValidity())
         {
             NormalStageBase stage = GetBackStage(mNextStageName);
-            if (mChangeOp == eStageChangeOp.Replace)
+            if (mChangeOp == eStageChangeOp.Replace || mChangeOp == eStageChangeOp.Force)
             {
                 if (stage != null)
                 {
