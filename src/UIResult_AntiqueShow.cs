@@ -91,6 +91,7 @@ public class UIResult_AntiqueShow
     //删除自己
     public void Destory()
     {
+        mIsPlayOver = true;
         ClearGroup();
         mAntiqueRoot = null;
         mNoHitAmout.Clear();
