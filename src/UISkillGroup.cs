@@ -150,6 +150,8 @@ public class UISkillGroup
 
     protected void PlayEndEffect(UISkillIconTray _tray)
     {
+        if (mEftOverTemp == null)
+            return;
         GameObject endnomal = GameObject.Instantiate(mEftOverTemp) as GameObject;
         endnomal.transform.parent = mEftOverTemp.transform.parent;
         endnomal.transform.position = _tray.mRoot.transform.position;
