@@ -289,6 +289,7 @@ public class UI_Game_OP : UIEntity
 			edmpPos.x								= bothSidePos.x;
 			edmpPos.y								= bothSidePos.y;
 			mSlideGame.transform.position			= edmpPos;
+			mSlideGame.SetActive(true);
 
 			mMoveUpDown				= -1;
 			mMoveFinger.mPoint			= edmpPos; //记录根节点位置

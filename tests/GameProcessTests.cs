@@ -38,6 +38,7 @@ public class GameProcessTests : GameRunWorld
         //左半屏上下滑动操纵主角
         float y = Pair.mRoot.transform.position.y;
         Slide(540);
+        Assert.True(ToolInterface.GetMoudleHandler<MHUIMgr>().GetUI(eUIType.Game_OP).mRoot.FindScriptInChild<Transform>("Slide").gameObject.activeSelf);
         Slide(740);
         Play(0.5f);
         float up = Pair.mRoot.transform.position.y;
