@@ -45,6 +45,11 @@ public class UnitDeadCollection
                 mSpriteList.Add(onesprite);
             }
         }
+
+        if (mSpriteList.Count <= 0)
+        {
+            EventEnd();
+        }
     }
 
     [EventMethod(typeof(Event_State_UnitDead))]
