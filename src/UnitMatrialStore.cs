@@ -9,6 +9,7 @@ public class UnitMatrialStore
     protected Material mOrgMaterial;//原始材料
     protected List<MeshRenderer> mMeshRenderList;
     protected List<SkinnedMeshRenderer> mSkinnedMeshRenderList;
+    private List<Material> mOrgMaterialList = new List<Material>();
 
     public void Init(SpriteBase _sprunit, Material _target)
     {
@@ -17,15 +18,18 @@ public class UnitMatrialStore
 
         mMeshRenderList = mSpriteUnit.mRoot.FindScriptInChilds<MeshRenderer>();
         mSkinnedMeshRenderList = mSpriteUnit.mRoot.FindScriptInChilds<SkinnedMeshRenderer>();
+        mOrgMaterialList.Clear();
 
         for (int i = 0; i < mMeshRenderList.Count; i++)
         {
             mOrgMaterial = mMeshRenderList[i].material;
+            mOrgMaterialList.Add(mOrgMaterial);
         }
 
         for (int i = 0; i < mSkinnedMeshRenderList.Count; i++)
         {
             mOrgMaterial = mSkinnedMeshRenderList[i].material;
+            mOrgMaterialList.Add(mOrgMaterial);
         }
     }
 
@@ -65,12 +69,12 @@ public class UnitMatrialStore
     {
         for (int i = 0; i < mMeshRenderList.Count; i++)
         {
-            mMeshRenderList[i].material = mOrgMaterial;
+            mMeshRenderList[i].material = mOrgMaterialList[i];
         }
 
         for (int i = 0; i < mSkinnedMeshRenderList.Count; i++)
         {
-            mSkinnedMeshRenderList[i].material = mOrgMaterial;
+            mSkinnedMeshRenderList[i].material = mOrgMaterialList[mMeshRenderList.Count + i];
         }
     }
 }
