@@ -109,7 +109,7 @@ public class EState_Die_ShootSkull : SpriteStateBase
             {
                 //正方向单次攻击获得的左边的角度
                 //获得要散射的角度
-                float _maxAngle = _data.mBossAroundAmout * UnityEngine.Random.Range(20f, 30f);
+                float _maxAngle = _scatterAmout * UnityEngine.Random.Range(20f, 30f);
                 List<Vector3> _angles = GetLeftScatterDirect(_scatterAmout, _maxAngle);
                 for (int i = 0; i < _angles.Count; i++)
                 {
