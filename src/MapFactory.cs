@@ -19,18 +19,15 @@ public class MapFactory
 		for (int missionIndex = 0; missionIndex < _CreateData.mMissionList.Count; missionIndex++)
 		{
 			MissionMapTray missionMapTray = _CreateData.mMissionList[missionIndex];
-			bool needsMoreSpecial = missionMapTray.mNeedSpecialLevel > maxSpecialLevel;
-			if (needsMoreSpecial)
+			if (missionMapTray.mNeedSpecialLevel > maxSpecialLevel)
 			{
 				maxSpecialLevel = missionMapTray.mNeedSpecialLevel;
 			}
-			bool mBossScene = missionMapTray.mBossScene;
-			if (mBossScene)
+			if (missionMapTray.mBossScene)
 			{
 				hasBossScene = true;
 			}
-			bool hasGuide = missionMapTray.mGuideNumber > 0;
-			if (hasGuide)
+			if (missionMapTray.mGuideNumber > 0)
 			{
 				guideNumber = missionMapTray.mGuideNumber;
 			}
@@ -40,20 +37,17 @@ public class MapFactory
 		for (int sceneIndex = _CreateData.mNewestLevel; sceneIndex > 0; sceneIndex--)
 		{
 			int sectionCount = levelsPerScene;
-			bool hasRemainder = remainder > 0;
-			if (hasRemainder)
+			if (remainder > 0)
 			{
 				sectionCount++;
 				remainder--;
 			}
 			bool forceSpecial = false;
-			bool hasSpecialRequirement = maxSpecialLevel > 0;
-			if (hasSpecialRequirement)
+			if (maxSpecialLevel > 0)
 			{
 				forceSpecial = true;
 			}
-			bool guideActive = guideNumber > 0;
-			if (guideActive)
+			if (guideNumber > 0)
 			{
 				sectionCount = 1;
 			}
@@ -61,14 +55,12 @@ public class MapFactory
 			for (int i = 0; i < sectionCount; i++)
 			{
 				LevelLogicData levelLogicData = new LevelLogicData();
-				bool setGuide = guideNumber > 0;
-				if (setGuide)
+				if (guideNumber > 0)
 				{
 					levelLogicData.mGuideNumber = guideNumber;
 				}
 				levelLogicData.mSceneIndex = sceneIndex;
-				bool isFirst = createdCount == 0;
-				if (isFirst)
+				if (createdCount == 0)
 				{
 					levelLogicData.mLevelSectionType = eLevelSectionType.FreeMode;
 				}
@@ -76,8 +68,7 @@ public class MapFactory
 				{
 					int roll = UnityEngine.Random.Range(0, 100);
 					float specialChance = 20f + _CreateData.mTotalDiffiult / 10f * 30f;
-					bool useForcedSpecial = forceSpecial;
-					if (useForcedSpecial)
+					if (forceSpecial)
 					{
 						maxSpecialLevel--;
 						forceSpecial = maxSpecialLevel > 0;
@@ -86,8 +77,7 @@ public class MapFactory
 					}
 					else
 					{
-						bool rollSpecial = (float)roll <= specialChance && specialQuota > 0;
-						if (rollSpecial)
+						if (roll <= specialChance && specialQuota > 0)
 						{
 							specialQuota--;
 							levelLogicData.mLevelSectionType = eLevelSectionType.SpecialMode;
@@ -103,8 +93,7 @@ public class MapFactory
 			}
 		}
 		LevelLogicData bossLevel = new LevelLogicData();
-		bool placeBossAtNewest = hasBossScene;
-		if (placeBossAtNewest)
+		if (hasBossScene)
 		{
 			bossLevel.mSceneIndex = _CreateData.mNewestLevel;
 		}
@@ -112,16 +101,14 @@ public class MapFactory
 		{
 			int bossSceneIndex = UnityEngine.Random.Range(0, _CreateData.mNewestLevel + _CreateData.mNewestLevel);
 			bossSceneIndex++;
-			bool exceedsNewest = bossSceneIndex > _CreateData.mNewestLevel;
-			if (exceedsNewest)
+			if (bossSceneIndex > _CreateData.mNewestLevel)
 			{
 				bossSceneIndex = _CreateData.mNewestLevel;
 			}
 			bossLevel.mSceneIndex = bossSceneIndex;
 		}
 		bossLevel.mLevelSectionType = eLevelSectionType.BossMode;
-		bool addBoss = guideNumber <= 0;
-		if (addBoss)
+		if (guideNumber <= 0)
 		{
 			list.Add(bossLevel);
 		}
@@ -133,8 +120,7 @@ public class MapFactory
 			level.mIndex = levelIndex;
 			level.mLoop = _CreateData.mNowLoop;
 			level.mDifficulty = _CreateData.mTotalDiffiult;
-			bool isLast = j == list.Count - 1;
-			if (isLast)
+			if (j == list.Count - 1)
 			{
 				level.mIsLoopEndLevel = true;
 			}
