@@ -42,11 +42,6 @@ public class MapFactory
 				sectionCount++;
 				remainder--;
 			}
-			bool forceSpecial = false;
-			if (maxSpecialLevel > 0)
-			{
-				forceSpecial = true;
-			}
 			if (guideNumber > 0)
 			{
 				sectionCount = 1;
@@ -68,10 +63,9 @@ public class MapFactory
 				{
 					int roll = UnityEngine.Random.Range(0, 100);
 					float specialChance = 20f + _CreateData.mTotalDiffiult / 10f * 30f;
-					if (forceSpecial)
+					if (maxSpecialLevel > 0)
 					{
 						maxSpecialLevel--;
-						forceSpecial = maxSpecialLevel > 0;
 						specialQuota--;
 						levelLogicData.mLevelSectionType = eLevelSectionType.SpecialMode;
 					}
