@@ -417,15 +417,7 @@ public class EH_PairMove : SpriteHandler
     {
         Vector3 pr = mMoveRoot.transform.position;
 
-        float f = mFowardSpeed * TimeMgr.fiexeddeltaTime;
-        pr.x += f;
-
         pr.y = _value;
-        //停下来左右移动
-
-        Vector3 pc = mCameraMove.mScreenGuide.transform.position;
-        float dis = pc.x - pr.x;
-        pr.x += dis * 0.025F;
 
 
         UpdateRatote();

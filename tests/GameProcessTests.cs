@@ -120,6 +120,13 @@ public class GameProcessTests : GameRunWorld
         LevelLogicData first = Levels.RunCreateData;
         rec.mEvents.Clear();
 
+        //回到中线时主角与相机同速前进，不冲到前面
+        Transform guide = ToolInterface.GetMoudleHandler<MHCameraMove>().mScreenGuide.transform;
+        Assert.True(PlayUntil(() => rec.mEvents.Contains("LevelEnd"), 40));
+        float lag = guide.position.x - Pair.mRoot.transform.position.x;
+        Play(1.5f);
+        Assert.Equal(lag, guide.position.x - Pair.mRoot.transform.position.x, 0);
+
         Assert.True(PlayUntil(() => ResultButton("GoToNextBtn").gameObject.activeInHierarchy, 40));
         Assert.Equal(first.mLevelResName.Count, rec.mEvents.RemoveAll(e => e == "SectionEnd"));
         Assert.Equal(new List<string>() { "LevelEnd", "UI EndText", "UI Antique" }, rec.mEvents);
